@@ -24,8 +24,6 @@ namespace ASP
             // Code that runs on application startup
             System.Web.Http.GlobalConfiguration.Configure(WebApiConfig.Register);
 
-            System.Web.UI.ValidationSettings.UnobtrusiveValidationMode = System.Web.UI.UnobtrusiveValidationMode.None;
-
 
             License.LoadConfigParam();
             if (GenericMethods.StartUpFlag == 0)

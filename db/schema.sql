@@ -1,0 +1,11 @@
+CREATE TABLE TemplateMaster (sCode text, sTemplate text);
+CREATE TABLE EDISErrorCode (sCode text, sMessage text);
+CREATE TABLE PledgeErrorCode (sCode text, sMessage text);
+CREATE TABLE APIResponse (sCode text, sMessage text);
+CREATE TABLE ProductType (sCode text, sName text);
+CREATE TABLE MenuMaster (sMenuName text, sUrl text);
+CREATE TABLE FormConfig (sFormName text, sField text);
+CREATE TABLE MsgMaster (sProduct text, sCode text, sMessage text);
+CREATE TABLE EDISSettings (sKey text, sFailureUrl text);
+CREATE TABLE EDISRequest (nRequestId int, sStatus text);
+CREATE TABLE PledgeRequest (nRequestId int, sStatus text);

@@ -1,0 +1,12 @@
+using Npgsql;
+
+namespace FT.TradingBL
+{
+    public static class MsgManager
+    {
+        public static void LoadMsgMaster(string products)
+        {
+            CacheManager.CacheTable("MsgMaster", "SELECT * FROM MsgMaster WHERE sProduct = ANY(@products)", new NpgsqlParameter("products", products.Split(',')));
+        }
+    }
+}

@@ -1,0 +1,10 @@
+namespace FT.TradingBL
+{
+    public static class NetNetFormManager
+    {
+        public static void CreateFormConfigCache()
+        {
+            CacheManager.CacheTable("FormConfig", "SELECT * FROM FormConfig");
+        }
+    }
+}

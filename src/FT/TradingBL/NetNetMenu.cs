@@ -1,0 +1,10 @@
+namespace FT.TradingBL
+{
+    public static class NetNetMenu
+    {
+        public static void CreateMenuCache()
+        {
+            CacheManager.CacheTable("MenuMaster", "SELECT * FROM MenuMaster");
+        }
+    }
+}

@@ -1,0 +1,1 @@
+<%@ Application ClassName="GlobalApplication" Inherits="ASP.global_asax" %>
