@@ -1,2 +1,2 @@
 <%@ Page Language="C#" %>
-<html><body><p>An application error has occurred. Please try again later.</p></body></html>
+<p>An application error has occurred.</p>

@@ -1,10 +1,3 @@
-INSERT INTO TemplateMaster VALUES ('T1', 'Order placed');
-INSERT INTO EDISErrorCode VALUES ('E1', 'Bad ISIN');
-INSERT INTO PledgeErrorCode VALUES ('P1', 'Rejected');
-INSERT INTO APIResponse VALUES ('200', 'Success');
-INSERT INTO ProductType VALUES ('EQ', 'Equity');
-INSERT INTO MenuMaster VALUES ('Trade', '/Trade.aspx');
-INSERT INTO FormConfig VALUES ('Order', 'Qty');
 INSERT INTO MsgMaster VALUES ('EQ', 'M1', 'a'), ('FO', 'M2', 'b'), ('CUR', 'M3', 'c');
 INSERT INTO EDISSettings VALUES ('', 'http://127.0.0.1:8080/EDISFailure.aspx');
 INSERT INTO EDISRequest VALUES (1, 'PENDING'), (2, 'DONE');

@@ -7,6 +7,8 @@ namespace FT.GenericBL
 {
     public static class DBHelper
     {
+        private static readonly string ConnectionString = ConnectionStrings["FT"].ConnectionString;
+
         public static DataSet GetDataSet(string sql, params NpgsqlParameter[] parameters)
         {
             DataSet ds = new DataSet();
@@ -22,7 +24,7 @@ namespace FT.GenericBL
         {
             try
             {
-                using (NpgsqlConnection conn = new NpgsqlConnection(ConnectionStrings["FT"].ConnectionString))
+                using (NpgsqlConnection conn = new NpgsqlConnection(ConnectionString))
                 using (NpgsqlCommand cmd = new NpgsqlCommand(sql, conn))
                 {
                     cmd.Parameters.AddRange(parameters);

@@ -8,12 +8,10 @@ namespace FT.GenericBL
 {
     public static class ErrorLog
     {
-        private static readonly object logLock = new object();
-
         public static void WriteLog(string source, string method, string message)
         {
             string folder = Path.Combine(AppDomain.CurrentDomain.BaseDirectory, ConfigManager.CONST_STR_LOG);
-            lock (logLock)
+            lock (typeof(ErrorLog))
             {
                 Directory.CreateDirectory(folder);
                 File.AppendAllText(Path.Combine(folder, DateTime.Now.ToString("yyyyMMdd") + ".log"), DateTime.Now.ToString("HH:mm:ss") + " " + source + " | " + method + " | " + message + Environment.NewLine);

@@ -1,6 +1,7 @@
 using System;
 using static System.Configuration.ConfigurationManager;
 using System.Globalization;
+using System.Linq;
 using System.Security.Cryptography;
 using System.Text;
 
@@ -18,7 +19,7 @@ namespace FT.GenericBL
             GenericConfigManager.PRODUCTS_ALLOWED_STRING = AppSettings["PRODUCTS_ALLOWED"];
             LICENSE_EXPIRY_DATE = AppSettings["LICENSE_EXPIRY_DATE"];
             LICENSE_KEY = AppSettings["LICENSE_KEY"];
-            if (string.IsNullOrEmpty(GenericConfigManager.PRODUCTS_ALLOWED_STRING) || string.IsNullOrEmpty(LICENSE_EXPIRY_DATE) || string.IsNullOrEmpty(LICENSE_KEY))
+            if (new[] { GenericConfigManager.PRODUCTS_ALLOWED_STRING, LICENSE_EXPIRY_DATE, LICENSE_KEY }.Any(string.IsNullOrEmpty))
             {
                 Refuse("LoadConfigParam", "Licence parameter missing");
             }
@@ -41,7 +42,7 @@ namespace FT.GenericBL
             }
             catch (Exception exc)
             {
-                Refuse("VerifyLicense", "Licence key can't be read: " + exc.Message);
+                Refuse("VerifyLicense", exc.Message);
             }
         }
 

@@ -11,17 +11,17 @@ namespace FT.TradingBL
     {
         public static void PopulateTemplateMaster()
         {
-            CacheTable("TemplateMaster", "SELECT * FROM TemplateMaster");
+            CacheTable("TemplateMaster");
         }
 
         public static void ReadEDISErrorCode()
         {
-            CacheTable("EDISErrorCode", "SELECT * FROM EDISErrorCode");
+            CacheTable("EDISErrorCode");
         }
 
         public static void ReadPledgeErrorCode()
         {
-            CacheTable("PledgeErrorCode", "SELECT * FROM PledgeErrorCode");
+            CacheTable("PledgeErrorCode");
         }
 
         public static void CreateAndCacheAPIRepsosneDict()
@@ -29,25 +29,21 @@ namespace FT.TradingBL
             HttpRuntime.Cache.Insert("APIResponseDict", ReadDictionary("SELECT sCode, sMessage FROM APIResponse"));
         }
 
-        public static void CacheTable(string key, string sql, params NpgsqlParameter[] parameters)
+        public static void CacheTable(string table, string where = "", params NpgsqlParameter[] parameters)
         {
-            DataSet ds = DBHelper.GetDataSet(sql, parameters);
+            DataSet ds = DBHelper.GetDataSet("SELECT * FROM " + table + where, parameters);
             if (ds != null)
             {
-                HttpRuntime.Cache.Insert(key, ds);
+                HttpRuntime.Cache.Insert(table, ds);
             }
         }
 
         public static Dictionary<string, string> ReadDictionary(string sql)
         {
             Dictionary<string, string> dict = new Dictionary<string, string>();
-            DataSet ds = DBHelper.GetDataSet(sql);
-            if (ds != null)
+            foreach (DataRow row in DBHelper.GetDataSet(sql)?.Tables[0].Select() ?? new DataRow[0])
             {
-                foreach (DataRow row in ds.Tables[0].Rows)
-                {
-                    dict[Convert.ToString(row[0])] = Convert.ToString(row[1]);
-                }
+                dict[Convert.ToString(row[0])] = Convert.ToString(row[1]);
             }
             return dict;
         }

@@ -6,7 +6,7 @@ namespace FT.TradingBL
     {
         public static void LoadMsgMaster(string products)
         {
-            CacheManager.CacheTable("MsgMaster", "SELECT * FROM MsgMaster WHERE sProduct = ANY(@products)", new NpgsqlParameter("products", products.Split(',')));
+            CacheManager.CacheTable("MsgMaster", " WHERE sProduct = ANY(@products)", new NpgsqlParameter("products", products.Split(',')));
         }
     }
 }

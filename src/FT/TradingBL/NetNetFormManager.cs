@@ -4,7 +4,7 @@ namespace FT.TradingBL
     {
         public static void CreateFormConfigCache()
         {
-            CacheManager.CacheTable("FormConfig", "SELECT * FROM FormConfig");
+            CacheManager.CacheTable("FormConfig");
         }
     }
 }

@@ -4,7 +4,7 @@ namespace FT.TradingBL
     {
         public static void CreateMenuCache()
         {
-            CacheManager.CacheTable("MenuMaster", "SELECT * FROM MenuMaster");
+            CacheManager.CacheTable("MenuMaster");
         }
     }
 }
