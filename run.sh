@@ -1,5 +1,4 @@
 #!/bin/bash
-# Starts the mail server, the host and nginx on 127.0.0.1; the database must be set up.
 set -e
 cd "$(dirname "$0")"
 PORT=${PORT:-8080}
