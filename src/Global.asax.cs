@@ -71,10 +71,13 @@ namespace ASP
 
         protected void Application_BeginRequest(object sender, EventArgs e)
         {
-            if ((CommonMethods.StartUpFlag == 0) && CommonMethods.isUpdateVar)
+            lock (typeof(CommonMethods))
             {
-                UpdateVars();
-                CommonMethods.isUpdateVar = false;
+                if ((CommonMethods.StartUpFlag == 0) && CommonMethods.isUpdateVar)
+                {
+                    UpdateVars();
+                    CommonMethods.isUpdateVar = false;
+                }
             }
 
             if (Request.Headers["SOAPAction"] != null)
@@ -109,7 +112,7 @@ namespace ASP
                 if (ds != null && ds.Tables.Count > 0 && ds.Tables[0].Rows.Count > 0)
                 {
                     sFailureUrl = Convert.ToString(ds.Tables[0].Rows[0]["sFailureUrl"]);
-                    if (sFailureUrl == Request.Url.ToString().Substring(0, Request.Url.ToString().IndexOf("?")))
+                    if (sFailureUrl == Request.Url.ToString().Split('?')[0])
                     {
                         string status = Response.StatusCode.ToString();
                         if (exc is HttpException)
@@ -124,7 +127,7 @@ namespace ASP
                         ErrorLog.WriteLog("Global.asax", "EDIS Request.UrlReferrer= ", Convert.ToString(Request.UrlReferrer));
 
                         string qParam = Convert.ToString(Request.QueryString);
-                        qParam += "&status=" + status + "&expError=" + exc.Message;
+                        qParam += "&status=" + status + "&expError=" + HttpUtility.UrlEncode(exc.Message);
                         string url = "EDISGatewayResponse.aspx?" + qParam;
                         Response.Redirect(url);
                     }

@@ -82,12 +82,12 @@ namespace Tests
         [Fact]
         public void ApplicationErrorMailsLogsAndRedirects()
         {
-            Get("/NoSuchPage.aspx");
-            Assert.Contains(Directory.GetFiles(App + "/../run/mail/new"), file => File.ReadAllText(file).Contains("'/NoSuchPage.aspx' does not"));
-            Assert.Contains("HttpException (0x80004005): The file '/NoSuchPage.aspx'", Log(App));
+            Assert.Equal(302, (int)Get("/EDISFailure.aspx").StatusCode);
+            Assert.Contains(Directory.GetFiles(App + "/../run/mail/new"), file => File.ReadAllText(file).Contains("'/EDISFailure.aspx' does not"));
+            Assert.Contains("HttpException (0x80004005): The file '/EDISFailure.aspx'", Log(App));
             Assert.Equal("/ApplicationError.aspx?Type=PG", Get("/ProcessSendData.aspx").Headers.Location.OriginalString);
             string edis = Get("/EDISFailure.aspx?ref=7").Headers.Location.OriginalString;
-            Assert.StartsWith("/EDISGatewayResponse.aspx?ref=7&status=404&expError=", edis);
+            Assert.StartsWith("/EDISGatewayResponse.aspx?ref=7&status=404&expError=The+file", edis);
             Assert.Contains("404</p><p>Error: The file &#39;/EDISFailure.aspx&#39;", Get(edis).Content.ReadAsStringAsync().Result);
         }
 
