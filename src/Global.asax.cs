@@ -45,7 +45,7 @@ namespace ASP
             }
             CacheManager.PopulateTemplateMaster();
             CacheManager.ReadEDISErrorCode();
-            CacheManager.CreateAndCacheAPIRepsosneDict();
+            CacheManager.CreateAndCacheAPIResponseDict();
             CommonMethods.UpdateProductTypeNameFromDB();
             GenericMethods.WAEDISCleanUP();
             GenericMethods.WAPledgeCleanUP();

@@ -24,7 +24,7 @@ namespace FT.TradingBL
             CacheTable("PledgeErrorCode");
         }
 
-        public static void CreateAndCacheAPIRepsosneDict()
+        public static void CreateAndCacheAPIResponseDict()
         {
             HttpRuntime.Cache.Insert("APIResponseDict", ReadDictionary("SELECT sCode, sMessage FROM APIResponse"));
         }
