@@ -155,60 +155,59 @@ namespace ASP
             {       
                 GenericConfigManager.IsAdminUser = false;
 
-                string HtppUrl = "";
-                HtppUrl = HttpRequestManager.HttpReqObj().Url.ToString();
-                if (HtppUrl.Substring(1, 5) == "https")
+                string HttpUrl = HttpRequestManager.HttpReqObj().Url.ToString();
+                if (HttpUrl.Substring(1, 5) == "https")
                 {
-                    HtppUrl = HtppUrl.Substring(0, HtppUrl.IndexOf("/", 9));
+                    HttpUrl = HttpUrl.Substring(0, HttpUrl.IndexOf("/", 9));
                 }
                 else
                 {
-                    HtppUrl = HtppUrl.Substring(0, HtppUrl.IndexOf("/", 8));
+                    HttpUrl = HttpUrl.Substring(0, HttpUrl.IndexOf("/", 8));
                 }
 
                 if (ConfigManager.JS_FOLDER_PATH.Substring(0, 4) != "http")
                 {
-                    ConfigManager.JS_FOLDER_PATH = HtppUrl + ConfigManager.JS_FOLDER_PATH;
+                    ConfigManager.JS_FOLDER_PATH = HttpUrl + ConfigManager.JS_FOLDER_PATH;
                 }
                 if (ConfigManager.NETNET_IMAGES_FOLDER_PATH.Substring(0, 4) != "http")
                 {
-                    ConfigManager.NETNET_IMAGES_FOLDER_PATH = HtppUrl + ConfigManager.NETNET_IMAGES_FOLDER_PATH;
+                    ConfigManager.NETNET_IMAGES_FOLDER_PATH = HttpUrl + ConfigManager.NETNET_IMAGES_FOLDER_PATH;
                 }
                 if (ConfigManager.SL_IMAGES_FOLDER_PATH.Substring(0, 4) != "http")
                 {
-                    ConfigManager.SL_IMAGES_FOLDER_PATH = HtppUrl + ConfigManager.SL_IMAGES_FOLDER_PATH;
+                    ConfigManager.SL_IMAGES_FOLDER_PATH = HttpUrl + ConfigManager.SL_IMAGES_FOLDER_PATH;
                 }
                 if (ConfigManager.AJAX_FOLDER_PATH.Substring(0, 4) != "http")
                 {
-                    ConfigManager.AJAX_FOLDER_PATH = HtppUrl + ConfigManager.AJAX_FOLDER_PATH;
+                    ConfigManager.AJAX_FOLDER_PATH = HttpUrl + ConfigManager.AJAX_FOLDER_PATH;
                 }
                 if (ConfigManager.SWF_FOLDER_PATH.Substring(0, 4) != "http")
                 {
-                    ConfigManager.SWF_FOLDER_PATH = HtppUrl + ConfigManager.SWF_FOLDER_PATH;
+                    ConfigManager.SWF_FOLDER_PATH = HttpUrl + ConfigManager.SWF_FOLDER_PATH;
                 }
                 if (ConfigManager.CSS_NETNET_FOLDER_PATH.Substring(0, 4) != "http")
                 {
-                    ConfigManager.CSS_NETNET_FOLDER_PATH = HtppUrl + ConfigManager.CSS_NETNET_FOLDER_PATH;
+                    ConfigManager.CSS_NETNET_FOLDER_PATH = HttpUrl + ConfigManager.CSS_NETNET_FOLDER_PATH;
                 }
                 if (ConfigManager.CSS_HINDI_FOLDER_PATH.Substring(0, 4) != "http")
                 {
-                    ConfigManager.CSS_HINDI_FOLDER_PATH = HtppUrl + ConfigManager.CSS_HINDI_FOLDER_PATH;
+                    ConfigManager.CSS_HINDI_FOLDER_PATH = HttpUrl + ConfigManager.CSS_HINDI_FOLDER_PATH;
                 }
                 if (ConfigManager.CSS_SL_FOLDER_PATH.Substring(0, 4) != "http")
                 {
-                    ConfigManager.CSS_SL_FOLDER_PATH = HtppUrl + ConfigManager.CSS_SL_FOLDER_PATH;
+                    ConfigManager.CSS_SL_FOLDER_PATH = HttpUrl + ConfigManager.CSS_SL_FOLDER_PATH;
                 }
                 if (ConfigManager.CSS_IWIN_FOLDER_PATH.Substring(0, 4) != "http")
                 {
-                    ConfigManager.CSS_IWIN_FOLDER_PATH = HtppUrl + ConfigManager.CSS_IWIN_FOLDER_PATH;
+                    ConfigManager.CSS_IWIN_FOLDER_PATH = HttpUrl + ConfigManager.CSS_IWIN_FOLDER_PATH;
                 }
                 if (ConfigManager.FILES_FOLDER_PATH.Substring(0, 4) != "http")
                 {
-                    ConfigManager.FILES_FOLDER_PATH = HtppUrl + ConfigManager.FILES_FOLDER_PATH;
+                    ConfigManager.FILES_FOLDER_PATH = HttpUrl + ConfigManager.FILES_FOLDER_PATH;
                 }
                 if (ConfigManager.FILES_HI_FOLDER_PATH.Substring(0, 4) != "http")
                 {
-                    ConfigManager.FILES_HI_FOLDER_PATH = HtppUrl + ConfigManager.FILES_HI_FOLDER_PATH;
+                    ConfigManager.FILES_HI_FOLDER_PATH = HttpUrl + ConfigManager.FILES_HI_FOLDER_PATH;
                 }
                 if (ConfigManager.CONST_STR_LOG.Substring(0, 4) != "http")
                 {
